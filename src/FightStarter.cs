@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class FightStarter : MonoBehaviour {
+	public FightUIManager uiScript;
+	
+	private void Awake() {
+		uiScript = GetComponent<FightUIManager>();
+	}
+
+	/// <summary>
+	/// Music starts before the fight, and the UI is preset only after StartFight has run.
+	/// </summary>
+	private void Start() {
+		SingletonBase<SoundManager>.Instance.PlayBGM("Bgm2");
+		SingletonBase<SoundManager>.Instance.PauseBGM(false);
+		SingletonBase<FightManager>.Instance.StartFight();
+		uiScript.PresetInfo();
+	}
+}
