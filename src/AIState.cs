@@ -17,7 +17,7 @@ public class AIState : MonoBehaviour
 	{
 		UpdateStates();
 
-		if (brainScript.currentState != WrestlerState.None)
+		if (brainScript.currentState != WrestlerState.Idle)
 		{
 			if (!brainScript.stateMachine.GetBool("Start"))
 			{
@@ -55,7 +55,7 @@ public class AIState : MonoBehaviour
 
 	void UpdateAnimatorStates()
 	{
-		if (brainScript.currentState == WrestlerState.None)
+		if (brainScript.currentState == WrestlerState.Idle)
 		{
 			if (animator.GetLayerWeight(1) != 1)
 			{

@@ -70,7 +70,7 @@ public class ChaseState : StateMachineBehaviour
 
 			if (HealthPercent <= aiStats.minRoffoTolerance)
 			{
-				int minIntellectRandomRange = aiStats.intellectType == IntellectType.Lackadasical ? 50 : 100;
+				int minIntellectRandomRange = aiStats.intellectType == IntellectType.Dumb ? 50 : 100;
 				int randomizer = Random.Range(1, minIntellectRandomRange);
 
 				if (randomizer >= minIntellectRandomRange / 2)

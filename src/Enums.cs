@@ -10,7 +10,7 @@ public enum AggressionType
 
 public enum CustomMode
 {
-    Fixed,
+    Default,
     Custom
 }
 
@@ -70,10 +70,11 @@ public enum PlayerMode
 }
 
 /// <summary>
-/// Starts at 9, so casts from player indexes 0 or 1 do not match either member.
+/// First starts at 9, so casts from player indexes 0 or 1 match neither fighter; None (0) is no one.
 /// </summary>
 public enum PlayerNumber
 {
+    None = 0,
     First = 9,
     Second
 }
@@ -90,6 +91,7 @@ public enum RoffoMode
 /// </summary>
 public enum WinType
 {
+    None = 0,
     Knockout = 1,
     Knockdown,
     Timeout

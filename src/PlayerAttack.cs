@@ -66,7 +66,7 @@ public class PlayerAttack : MonoBehaviour {
 	public void LightPunch() {
 		// LightPunch does not check attacking, so light punches can chain while a previous punch
 		// is still active.
-		if (IsDead || SingletonBase<FightManager>.Instance.winner != PlayerNumber.Draw)
+		if (IsDead || SingletonBase<FightManager>.Instance.winner != PlayerNumber.None)
 			return;
 
 		// Punches alternate hands: each successful punch flips attackDirection for the next one.
@@ -110,7 +110,7 @@ public class PlayerAttack : MonoBehaviour {
 
 	public void UppercutPunch() {
 		// Uppercuts cost 3.0 stamina and always target the High hitbox.
-		if (IsDead || attacking || SingletonBase<FightManager>.Instance.winner != PlayerNumber.Draw)
+		if (IsDead || attacking || SingletonBase<FightManager>.Instance.winner != PlayerNumber.None)
 			return;
 		
 		DirectionType dir = infoScript.attackDirection;
@@ -140,7 +140,7 @@ public class PlayerAttack : MonoBehaviour {
 
 	public void Dodge() {
 		// Dodge has no stamina minimum; with 0.5 left it still runs and stamina clamps to 0.
-		if (IsDead || attacking || SingletonBase<FightManager>.Instance.winner != PlayerNumber.Draw)
+		if (IsDead || attacking || SingletonBase<FightManager>.Instance.winner != PlayerNumber.None)
 			return;
 
 		animator.SetTrigger("Dodge");
@@ -149,7 +149,7 @@ public class PlayerAttack : MonoBehaviour {
 	}
 
 	public void RoffoStance() {
-		if (IsDead || SingletonBase<FightManager>.Instance.winner != PlayerNumber.Draw)
+		if (IsDead || SingletonBase<FightManager>.Instance.winner != PlayerNumber.None)
 			return;
 
 		// The first press enters Roffo through FightManager; later presses only act during the

@@ -80,8 +80,8 @@ public class PlayerState : MonoBehaviour {
 	}
 
 	void UpdateAnimatorStates() {
-		if (infoScript.currentState == WrestlerState.Neutral) {
-			// Layer 1 is fully on for Neutral and Lewato and turned off for Roffo, Extras and the
+		if (infoScript.currentState == WrestlerState.Idle) {
+			// Layer 1 is fully on for Idle and Lewato and turned off for Roffo, Extras and the
 			// Standby Roffo pose.
 			if (animator.GetLayerWeight(1) != 1.0f)
 				animator.SetLayerWeight(1, 1.0f);
@@ -131,7 +131,7 @@ public class PlayerState : MonoBehaviour {
 			PlayerNumber winner = SingletonBase<FightManager>.Instance.winner;
 			// The smash result is applied only once per object, since smashEnd is never reset
 			// here.
-			if (roffoMode == RoffoMode.Smash && winner != PlayerNumber.Draw && !smashEnd) {
+			if (roffoMode == RoffoMode.Smash && winner != PlayerNumber.None && !smashEnd) {
 				animator.SetBool("End", true);
 
 				// knockdownType 1 plays the forward knockdown using roffoCharge; type 2 uses the

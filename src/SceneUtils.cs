@@ -6,7 +6,7 @@ public static class SceneUtils
     /// Returns the first match in depth-first order, and the parent itself is checked first. Logs
     /// and returns null when nothing matches.
     /// </summary>
-    public static Transform GetTransformByTag(Transform parent, string tag)
+    public static Transform GetTransformByTag(this Transform parent, string tag)
     {
         Transform[] ts = parent.GetComponentsInChildren<Transform>();
 
