@@ -19,6 +19,15 @@ public static class Program
 
     public static void Run(TextReader input)
     {
+        Start();
+        string line;
+        while (!Engine.Quitting && (line = input.ReadLine()) != null) Command(line);
+        Console.Out.Flush();
+    }
+
+    /// <summary>Builds the content, registers the scenes and loads the first one.</summary>
+    public static void Start()
+    {
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         string seed = Environment.GetEnvironmentVariable("RANDOM_SEED");
         if (!string.IsNullOrEmpty(seed)) UnityEngine.Random.InitState(int.Parse(seed));
@@ -26,21 +35,21 @@ public static class Program
         Scenes.Register();
         SceneManager.LoadScene(0);
         Engine.Frame();
-        string line;
-        while (!Engine.Quitting && (line = input.ReadLine()) != null)
+    }
+
+    /// <summary>Runs one typed command; one that fails prints an error line.</summary>
+    public static void Command(string line)
+    {
+        line = line.Trim();
+        if (line.Length == 0 || line.StartsWith("#")) return;
+        try
         {
-            line = line.Trim();
-            if (line.Length == 0 || line.StartsWith("#")) continue;
-            try
-            {
-                if (Execute(line)) Engine.Frame();
-            }
-            catch (Exception e)
-            {
-                Console.WriteLine("error: " + (e is TargetInvocationException && e.InnerException != null ? e.InnerException : e).Message);
-            }
+            if (Execute(line)) Engine.Frame();
         }
-        Console.Out.Flush();
+        catch (Exception e)
+        {
+            Console.WriteLine("error: " + (e is TargetInvocationException && e.InnerException != null ? e.InnerException : e).Message);
+        }
     }
 
     /// <summary>Runs one command; true when one frame should follow it.</summary>

@@ -145,8 +145,8 @@ public class FightManager : Singleton<FightManager> {
         if (koTime == 0f) {
             koTime = Time.time;
             SetWinner(loser);
-            // The upper bound of Random.Range on ints is exclusive, so this always yields 1.
-            danceType = Random.Range(1, 2);
+            // The upper bound of Random.Range on ints is exclusive, so this picks dance 1 or 2.
+            danceType = Random.Range(1, 3);
         } else {
             if (Time.time - koTime <= minKoTime) {
                 winner = PlayerNumber.None;
@@ -493,6 +493,7 @@ public class FightManager : Singleton<FightManager> {
 
     private IEnumerator FinishFight(bool matchEnd, bool fightEnd) {
         yield return StartCoroutine(uiScript.FinishAnnounce());
+        SaveRoundResults();
         if (matchEnd) {
             SaveMatchResults();
             bool matchWin = finalWinner == PlayerNumber.First;
@@ -523,7 +524,6 @@ public class FightManager : Singleton<FightManager> {
                 EndFight();
             }
         } else {
-            SaveRoundResults();
             ReloadScene(false);
         }
     }

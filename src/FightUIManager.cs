@@ -289,6 +289,8 @@ public class FightUIManager : MonoBehaviour {
     /// captures the current health fill as the target the trail shrinks to.
     /// </summary>
     public void TrailPlayerHealth(PlayerNumber playerNumber, MonoBehaviour mainScript) {
+        // Hits land before this frame's Update, so the bars are refreshed first to show the new health.
+        Update();
         if (playerNumber == PlayerNumber.First) {
             mainScript.StartCoroutine(HealthbarTrail(firstPlayerHealth.fillAmount,firstPlayerHealthTrail));
         } else if (playerNumber == PlayerNumber.Second) {

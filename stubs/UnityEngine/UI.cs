@@ -69,7 +69,10 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1f;
+        private float fill = 1f;
+
+        /// <summary>Held to 0..1, as in the engine.</summary>
+        public float fillAmount { get { return fill; } set { fill = Mathf.Clamp(value, 0f, 1f); } }
     }
 
     public class Button : Behaviour
