@@ -211,6 +211,13 @@ public static class Scenes
         return mesh;
     }
 
+    private static EventTrigger FightButton(string name, Transform parent)
+    {
+        EventTrigger button = Add<EventTrigger>(name, parent);
+        button.gameObject.AddComponent<Image>();
+        return button;
+    }
+
     private static void Hud()
     {
         GameObject hud = Obj("HUD");
@@ -233,13 +240,13 @@ public static class Scenes
         ui.resistanceHolder.AddComponent<Animator>();
         ui.resistanceBar = Add<Image>("resistanceBar", ui.resistanceHolder.transform);
 
-        ui.backButton = Add<EventTrigger>("backButton", t);
-        ui.forwardButton = Add<EventTrigger>("forwardButton", t);
-        ui.firstButton = Add<EventTrigger>("firstButton", t);
-        ui.secondButton = Add<EventTrigger>("secondButton", t);
-        ui.thirdButton = Add<EventTrigger>("thirdButton", t);
-        ui.fourthButton = Add<EventTrigger>("fourthButton", t);
-        ui.fifthButton = Add<EventTrigger>("fifthButton", t);
+        ui.backButton = FightButton("backButton", t);
+        ui.forwardButton = FightButton("forwardButton", t);
+        ui.firstButton = FightButton("firstButton", t);
+        ui.secondButton = FightButton("secondButton", t);
+        ui.thirdButton = FightButton("thirdButton", t);
+        ui.fourthButton = FightButton("fourthButton", t);
+        ui.fifthButton = FightButton("fifthButton", t);
 
         ui.announcerAnimator = Add<Animator>("announcerAnimator", t);
         ui.announcerOverlay = Add<Image>("announcerOverlay", t);

@@ -136,3 +136,66 @@ public class StageTests
         Assert.Equal(PlayerNumber.None, fight.winner);
     }
 }
+
+[Collection("in process")]
+public class RoffoRuleTests
+{
+    private static FightManager Contest(float bar)
+    {
+        FightManager fight = new GameObject("FightManager").AddComponent<FightManager>();
+        fight.maxRounds = 2;
+        fight.uiScript = new GameObject("HUD").AddComponent<FightUIManager>();
+        fight.uiScript.resistanceHolder = new GameObject("resistanceHolder");
+        fight.uiScript.resistanceHolder.AddComponent<Animator>();
+        fight.uiScript.resistanceBar = new GameObject("resistanceBar").AddComponent<UnityEngine.UI.Image>();
+        fight.uiScript.resistanceBar.fillAmount = bar;
+        fight.camScript = new GameObject("GameCam").AddComponent<GameCam>();
+        fight.camScript.animator = fight.camScript.gameObject.AddComponent<Animator>();
+        return fight;
+    }
+
+    [Fact]
+    public void PrepareHitsAreClampedAndHeldWithinTheBand()
+    {
+        FightManager fight = Contest(0.5f);
+        fight.RoffoHit(40f / 6f, PlayerNumber.Second);
+        Assert.Equal(0.51f, fight.uiScript.resistanceBar.fillAmount, 4);
+        fight.RoffoHit(0.001f, PlayerNumber.First);
+        Assert.Equal(0.505f, fight.uiScript.resistanceBar.fillAmount, 4);
+        fight.RoffoHit(0.007f, PlayerNumber.First);
+        Assert.Equal(0.498f, fight.uiScript.resistanceBar.fillAmount, 4);
+        for (int i = 0; i < 20; i++) fight.RoffoHit(1f, PlayerNumber.First);
+        Assert.Equal(0.4f, fight.uiScript.resistanceBar.fillAmount, 4);
+    }
+
+    [Fact]
+    public void SmashesCountOnlyInTheSmashPhaseAndReachTheEnds()
+    {
+        FightManager fight = Contest(0.5f);
+        fight.roffoMode = RoffoMode.Prepare;
+        fight.RoffoSmash(PlayerNumber.First);
+        Assert.Equal(0.5f, fight.uiScript.resistanceBar.fillAmount, 4);
+        fight.roffoMode = RoffoMode.Smash;
+        for (int i = 0; i < 60; i++) fight.RoffoSmash(PlayerNumber.First);
+        Assert.Equal(1f, fight.uiScript.resistanceBar.fillAmount, 4);
+        fight.RoffoSmash(PlayerNumber.Second);
+        Assert.Equal(0.99f, fight.uiScript.resistanceBar.fillAmount, 4);
+        fight.winner = PlayerNumber.First;
+        fight.RoffoSmash(PlayerNumber.Second);
+        Assert.Equal(0.99f, fight.uiScript.resistanceBar.fillAmount, 4);
+    }
+
+    [Theory]
+    [InlineData(0.85f, PlayerNumber.Second, PlayerNumber.First, 2)]
+    [InlineData(0.7f, PlayerNumber.Second, PlayerNumber.First, 1)]
+    [InlineData(0.35f, PlayerNumber.First, PlayerNumber.Second, 1)]
+    [InlineData(0.29f, PlayerNumber.First, PlayerNumber.Second, 2)]
+    public void AKnockdownGoesToTheSideTheBarFavoursStrongerWhenLopsided(float bar, PlayerNumber loser, PlayerNumber winner, int knockdown)
+    {
+        FightManager fight = Contest(bar);
+        fight.EndRoffoSmash(loser);
+        Assert.Equal(winner, fight.winner);
+        Assert.Equal(knockdown, fight.knockdownType);
+        Assert.Equal(WinType.Knockdown, fight.winType);
+    }
+}
