@@ -140,7 +140,11 @@ namespace UnityEngine
             foreach (MonoBehaviour b in Active<MonoBehaviour>().ToList()) TickInvokes(b);
             foreach (MonoBehaviour b in Active<MonoBehaviour>().ToList()) foreach (Coroutine co in b.coroutines.ToList()) co.Tick();
             List<Animator> animators = Active<Animator>().Where(a => a.enabled).ToList();
-            foreach (Animator a in animators) a.Evaluate();
+            foreach (Animator a in animators)
+            {
+                try { a.Evaluate(); }
+                catch (Exception e) { Console.WriteLine("Exception in the state machine of " + a.name + ": " + e); }
+            }
             foreach (Animator a in animators)
                 foreach (MonoBehaviour b in a.gameObject.components.OfType<MonoBehaviour>().Where(b => b.enabled && b.started).ToList())
                     Send(b, "OnAnimatorIK", 0);

@@ -270,7 +270,15 @@ namespace UnityEngine
         internal void Advance()
         {
             if (done) return;
-            if (!routine.MoveNext()) { Stop(); return; }
+            bool more;
+            try { more = routine.MoveNext(); }
+            catch (Exception e)
+            {
+                // As in the engine, a failing coroutine is logged and ends; the rest goes on.
+                Console.WriteLine("Exception in a coroutine of " + owner.GetType().Name + ": " + e);
+                more = false;
+            }
+            if (!more) { Stop(); return; }
             object current = routine.Current;
             int frame = Time.frameCount;
             switch (current)
