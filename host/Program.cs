@@ -81,7 +81,7 @@ public static class Program
 
     private static T Find<T>(string name) where T : Component
     {
-        T found = Engine.WorldObjects(false).Where(go => go.activeInHierarchy && go.name == name)
+        T found = Engine.WorldObjects().Where(go => go.name == name)
             .Select(go => go.GetComponent<T>()).FirstOrDefault(c => c != null);
         if (found == null) throw new ArgumentException("no active " + typeof(T).Name + " named " + name);
         return found;
@@ -96,7 +96,7 @@ public static class Program
         Type type = new[] { typeof(Database).Assembly, typeof(GameObject).Assembly }
             .SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == typeName && typeof(Component).IsAssignableFrom(t));
         if (type == null) throw new ArgumentException("unknown type " + typeName);
-        Component component = Engine.WorldObjects(false).Select(go => go.GetComponent(type)).FirstOrDefault(c => c != null);
+        Component component = Engine.WorldObjects().Select(go => go.GetComponent(type)).FirstOrDefault(c => c != null);
         if (component == null) throw new ArgumentException("no " + typeName + " in the scene");
         int count = arg == null ? 0 : 1;
         MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public)
@@ -116,7 +116,7 @@ public static class Program
     private static void Show()
     {
         Console.WriteLine("active scene " + SceneManager.GetActiveScene().name);
-        foreach (GameObject go in Engine.WorldObjects(false).Where(go => go.activeInHierarchy))
+        foreach (GameObject go in Engine.WorldObjects())
         {
             Text text = go.GetComponent<Text>();
             if (text != null && text.enabled) Console.WriteLine(go.name + ": " + text.text);

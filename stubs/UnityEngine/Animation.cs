@@ -85,9 +85,6 @@ namespace UnityEngine
 
         internal override void OnCopied() { runtimeAnimatorController = controller; }
 
-        /// <summary>The name of the current state, or null before the first frame.</summary>
-        public string CurrentStateName { get { return current < 0 ? null : controller.states[current].name; } }
-
         public T GetBehaviour<T>() where T : StateMachineBehaviour
         {
             return behaviours.SelectMany(b => b).OfType<T>().FirstOrDefault();
@@ -102,7 +99,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
         public void SetTrigger(string name) { triggers.Add(name); }
-        public void ResetTrigger(string name) { triggers.Remove(name); }
 
         /// <summary>A trigger reads as true until a transition uses it.</summary>
         public bool GetBool(string name)

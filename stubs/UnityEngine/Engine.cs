@@ -2,7 +2,6 @@
 // in build order, messages found by name, the fixed 1/60 s frame, Instantiate's hierarchy copy,
 // deferred Destroy and a simple trigger physics.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -53,19 +52,19 @@ namespace UnityEngine
             return index;
         }
 
-        /// <summary>Every object of the loaded scene and the kept ones, depth first in creation order.</summary>
-        public static IEnumerable<GameObject> WorldObjects(bool includeInactive)
+        /// <summary>The active objects of the loaded scene and the kept ones, depth first in creation order.</summary>
+        public static IEnumerable<GameObject> WorldObjects()
         {
             List<GameObject> list = new List<GameObject>();
-            foreach (GameObject root in roots.ToList()) Walk(root, includeInactive, list);
+            foreach (GameObject root in roots.ToList()) Walk(root, list);
             return list;
         }
 
-        private static void Walk(GameObject go, bool includeInactive, List<GameObject> list)
+        private static void Walk(GameObject go, List<GameObject> list)
         {
-            if (!go || (!includeInactive && !go.activeSelf)) return;
+            if (!go || !go.activeSelf) return;
             list.Add(go);
-            foreach (Transform child in go.transform) Walk(child.gameObject, includeInactive, list);
+            foreach (Transform child in go.transform) Walk(child.gameObject, list);
         }
 
         internal static bool InWorld(GameObject go) { return playing && !go.transform.root.gameObject.asset; }
@@ -88,7 +87,13 @@ namespace UnityEngine
 
         private static IEnumerable<T> Active<T>() where T : Component
         {
-            return WorldObjects(false).SelectMany(go => go.components.OfType<T>().Where(c => Object.Alive(c)).ToList()).ToList();
+            return WorldObjects().SelectMany(go => go.components.OfType<T>().Where(c => Object.Alive(c)).ToList()).ToList();
+        }
+
+        /// <summary>The enabled behaviours on one object that have had their Start.</summary>
+        private static List<MonoBehaviour> Started(GameObject go)
+        {
+            return go.components.OfType<MonoBehaviour>().Where(b => b.enabled && b.started).ToList();
         }
 
         private static IEnumerable<MonoBehaviour> Running()
@@ -113,8 +118,7 @@ namespace UnityEngine
             if (method == null) return;
             try
             {
-                object result = method.Invoke(b, args);
-                if (result is IEnumerator routine) b.StartCoroutine(routine);
+                method.Invoke(b, args);
             }
             catch (TargetInvocationException e)
             {
@@ -146,8 +150,7 @@ namespace UnityEngine
                 catch (Exception e) { Console.WriteLine("Exception in the state machine of " + a.name + ": " + e); }
             }
             foreach (Animator a in animators)
-                foreach (MonoBehaviour b in a.gameObject.components.OfType<MonoBehaviour>().Where(b => b.enabled && b.started).ToList())
-                    Send(b, "OnAnimatorIK", 0);
+                foreach (MonoBehaviour b in Started(a.gameObject)) Send(b, "OnAnimatorIK", 0);
             foreach (MonoBehaviour b in Running().ToList()) if (b.enabled) Send(b, "LateUpdate");
             GUI.labels.Clear();
             foreach (MonoBehaviour b in Running().ToList()) if (b.enabled) Send(b, "OnGUI");
@@ -242,30 +245,15 @@ namespace UnityEngine
 
         private static void Message(Collider target, Collider other, string message)
         {
-            foreach (MonoBehaviour b in target.gameObject.components.OfType<MonoBehaviour>().Where(b => b.enabled && b.started).ToList())
-                Send(b, message, other);
-        }
-
-        internal static Object Copy(Object original)
-        {
-            if (original is GameObject go) return Copy(go, go.transform.position, go.transform.rotation);
-            if (original is ScriptableObject so)
-            {
-                Object clone = (Object)Activator.CreateInstance(so.GetType(), true);
-                CopyFields(so, clone, typeof(Object), new Dictionary<object, object>());
-                clone.name = so.name + "(Clone)";
-                return clone;
-            }
-            throw new NotSupportedException("Instantiate of " + original.GetType().Name);
+            foreach (MonoBehaviour b in Started(target.gameObject)) Send(b, message, other);
         }
 
         /// <summary>
         /// Copies a GameObject hierarchy; each component's fields are copied and references inside
         /// the hierarchy point at the copies. Awake runs on the copies once all are made.
         /// </summary>
-        internal static Object Copy(Object original, Vector3 position, Quaternion rotation)
+        internal static GameObject Copy(GameObject source, Vector3 position, Quaternion rotation)
         {
-            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
             Dictionary<object, object> map = new Dictionary<object, object>();
             bool wasBuilding = building;
             building = true;
@@ -278,18 +266,17 @@ namespace UnityEngine
             {
                 if (pair.Key is Component c && !(c is Transform))
                 {
-                    CopyFields(c, pair.Value, typeof(Component), map);
+                    CopyFields(c, pair.Value, map);
                     ((Component)pair.Value).OnCopied();
                 }
             }
             if (InWorld(copy) && !building) AwakeAll(copy);
-            return original is Component comp ? (Object)map[comp] : copy;
+            return copy;
         }
 
         private static GameObject CopyTree(GameObject source, Transform parent, Dictionary<object, object> map)
         {
             GameObject go = new GameObject(source.name);
-            go.asset = false;
             go.tag = source.tag;
             go.layer = source.layer;
             if (!source.activeSelf) go.SetActive(false);
@@ -310,13 +297,13 @@ namespace UnityEngine
             return go;
         }
 
-        private static void CopyFields(object from, object to, Type stop, Dictionary<object, object> map)
+        private static void CopyFields(object from, object to, Dictionary<object, object> map)
         {
-            for (Type t = from.GetType(); t != null && t != stop; t = t.BaseType)
+            for (Type t = from.GetType(); t != typeof(Component); t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly) continue;
                     object value = f.GetValue(from);
                     if (value != null && map.TryGetValue(value, out object mapped)) value = mapped;
                     f.SetValue(to, value);

@@ -197,7 +197,7 @@ namespace UnityEngine
         public void Move(Vector3 motion)
         {
             float allowed = 1f;
-            foreach (CharacterController other in Engine.WorldObjects(false).SelectMany(go => go.GetComponents<CharacterController>()))
+            foreach (CharacterController other in Engine.WorldObjects().SelectMany(go => go.GetComponents<CharacterController>()))
             {
                 if (other == this || !other.enabled) continue;
                 Vector3 from = WorldCenter - other.WorldCenter;

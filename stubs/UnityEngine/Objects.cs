@@ -31,12 +31,14 @@ namespace UnityEngine
         public override int GetHashCode() { return base.GetHashCode(); }
         public override string ToString() { return name; }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Copy(original); }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        public static GameObject Instantiate(GameObject original)
         {
-            T copy = (T)Engine.Copy(original, position, rotation);
-            return copy;
+            return Engine.Copy(original, original.transform.position, original.transform.rotation);
+        }
+
+        public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
+        {
+            return Engine.Copy(original, position, rotation);
         }
 
         public static void Destroy(Object obj) { if (Alive(obj)) Engine.destroyQueue.Add(obj); }
@@ -49,9 +51,8 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            foreach (GameObject go in Engine.WorldObjects(false))
+            foreach (GameObject go in Engine.WorldObjects())
             {
-                if (typeof(T) == typeof(GameObject)) return go as T;
                 T found = go.GetComponent(typeof(T)) as T;
                 if (found) return found;
             }
@@ -287,7 +288,6 @@ namespace UnityEngine
                 case WaitForSecondsRealtime r: double realDue = Time.realtimeExact + r.seconds; ready = () => Time.realtimeExact >= realDue - 1e-6; break;
                 case WaitWhile w: ready = () => !w.predicate(); break;
                 case Coroutine child: ready = () => child.done; break;
-                case IEnumerator nested: Coroutine started = owner.StartCoroutine(nested); ready = () => started.done; break;
                 default: ready = () => Time.frameCount > frame; break;
             }
         }
