@@ -39,6 +39,14 @@ public static class Scenes
         return label;
     }
 
+    /// <summary>A button whose onClick the scene wires to a handler.</summary>
+    private static Button WiredButton(string name, Transform parent, UnityEngine.Events.UnityAction onClick)
+    {
+        Button button = Add<Button>(name, parent);
+        button.onClick.AddListener(onClick);
+        return button;
+    }
+
     private static void SplashScreen()
     {
         Database database = Add<Database>("Database");
@@ -115,16 +123,11 @@ public static class Scenes
         settings.matchSlider.onValueChanged.AddListener(value => settings.SetMatchTime());
         settings.matchTime = Label("matchTime", settings.transform);
         settings.quality = Label("quality", settings.transform);
-        settings.easy = Add<Button>("easy", settings.transform);
-        settings.easy.onClick.AddListener(() => settings.SetDifficulty(1));
-        settings.normal = Add<Button>("normal", settings.transform);
-        settings.normal.onClick.AddListener(() => settings.SetDifficulty(2));
-        settings.hard = Add<Button>("hard", settings.transform);
-        settings.hard.onClick.AddListener(() => settings.SetDifficulty(3));
-        settings.firstRound = Add<Button>("firstRound", settings.transform);
-        settings.firstRound.onClick.AddListener(() => settings.SetRounds(2));
-        settings.secondRound = Add<Button>("secondRound", settings.transform);
-        settings.secondRound.onClick.AddListener(() => settings.SetRounds(3));
+        settings.easy = WiredButton("easy", settings.transform, () => settings.SetDifficulty(1));
+        settings.normal = WiredButton("normal", settings.transform, () => settings.SetDifficulty(2));
+        settings.hard = WiredButton("hard", settings.transform, () => settings.SetDifficulty(3));
+        settings.firstRound = WiredButton("firstRound", settings.transform, () => settings.SetRounds(2));
+        settings.secondRound = WiredButton("secondRound", settings.transform, () => settings.SetRounds(3));
     }
 
     private static void WrestlerSelection()

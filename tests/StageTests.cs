@@ -72,7 +72,7 @@ public class StageTests
         Assert.True(GameObject.FindObjectOfType<QualityEffects>() != null);
     }
 
-    private static FightManager NewFight(int maxRounds)
+    internal static FightManager NewFight(int maxRounds)
     {
         FightManager fight = new GameObject("FightManager").AddComponent<FightManager>();
         fight.maxRounds = maxRounds;
@@ -142,9 +142,7 @@ public class RoffoRuleTests
 {
     private static FightManager Contest(float bar)
     {
-        FightManager fight = new GameObject("FightManager").AddComponent<FightManager>();
-        fight.maxRounds = 2;
-        fight.uiScript = new GameObject("HUD").AddComponent<FightUIManager>();
+        FightManager fight = StageTests.NewFight(2);
         fight.uiScript.resistanceHolder = new GameObject("resistanceHolder");
         fight.uiScript.resistanceHolder.AddComponent<Animator>();
         fight.uiScript.resistanceBar = new GameObject("resistanceBar").AddComponent<UnityEngine.UI.Image>();
