@@ -67,8 +67,8 @@ public class FightManager : Singleton<FightManager> {
         this.maxMatchTime = maxMatchTime;
         this.firstPlayerMode = firstPlayerMode;
         this.secondPlayerMode = secondPlayerMode;
-        // Match count survives scene reloads on this singleton; it starts at 1 and is only raised
-        // by UpdateEndMatch.
+        // Match count survives scene reloads on this singleton; it starts at 1, is raised by
+        // UpdateEndMatch and is cleared by EndFight for the next run.
         matches = matches == 0 ? 1 : matches;
         referencerScript = FindObjectOfType<FightReferencer>();
         firstPlayerSpot = referencerScript.firstPlayerSpot;
@@ -319,6 +319,7 @@ public class FightManager : Singleton<FightManager> {
 
         // Reset values & references and go to Main Menu
         ResetValues(true);
+        matches = 0;
         ResetReferences();
         SoundManager.Instance.PlayBGM("Bgm3");
         SelectionManager.Instance.ResetValues();

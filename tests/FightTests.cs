@@ -98,20 +98,28 @@ public class FightTests
     [Fact]
     public void AutoPickRunGoesThroughEveryOpponentToTheChampionship()
     {
-        string script = HostRun.NewSave + "ModeSelection.Finish\nclick character1\nWrestlerSelection.SetWrestler\nWrestlerSelection.SetWrestler\n" +
-            "WrestlerSelection.SelectStage\nwait 90\nshow\nwait 90\nshow\n";
-        HostRun run = HostRun.Start(script);
-        Assert.Equal("VersusScreen", run.Shows[0]["scene"]);
-        Assert.Equal("STAGE 2", run.Shows[0]["stageName"]);
-        Assert.Equal("Ramsi", run.Shows[0]["secondPlayerName"]);
-        Assert.Equal("MainMenu", run.Shows[1]["scene"]);
-        Assert.Equal("2 W 0 L", run.Shows[1]["headerProgress"]);
-        Assert.Equal("Champion", run.Shows[1]["headerTitle"]);
+        // Two runs in one session: the second starts again at the first opponent.
+        string autoPickRun = "ModeSelection.Finish\nclick character1\nWrestlerSelection.SetWrestler\nWrestlerSelection.SetWrestler\n" +
+            "WrestlerSelection.SelectStage\nwait 1\nshow\nwait 89\nshow\nwait 90\nshow\n";
+        HostRun run = HostRun.Start(HostRun.NewSave + autoPickRun + autoPickRun);
+        for (int i = 0; i < 2; i++)
+        {
+            Assert.Equal("VersusScreen", run.Shows[3 * i]["scene"]);
+            Assert.Equal("STAGE 1", run.Shows[3 * i]["stageName"]);
+            Assert.Equal("Kodo", run.Shows[3 * i]["secondPlayerName"]);
+            Assert.Equal("VersusScreen", run.Shows[3 * i + 1]["scene"]);
+            Assert.Equal("STAGE 2", run.Shows[3 * i + 1]["stageName"]);
+            Assert.Equal("Ramsi", run.Shows[3 * i + 1]["secondPlayerName"]);
+            Assert.Equal("MainMenu", run.Shows[3 * i + 2]["scene"]);
+            Assert.Equal("Champion", run.Shows[3 * i + 2]["headerTitle"]);
+        }
+        Assert.Equal("2 W 0 L", run.Shows[2]["headerProgress"]);
+        Assert.Equal("4 W 0 L", run.Shows[5]["headerProgress"]);
         SaveData save = run.Save();
-        Assert.Equal(1, save.progress.championships);
-        Assert.Equal(1, save.progress.championshipWins);
-        // 100 for each match won, and 500 on completing the run.
-        Assert.Equal(1700, save.properties.money);
+        Assert.Equal(2, save.progress.championships);
+        Assert.Equal(2, save.progress.championshipWins);
+        // 100 for each match won, and 500 on completing each run.
+        Assert.Equal(2400, save.properties.money);
         Assert.Equal(new[] { true, true, true }, save.properties.titleData.Select(t => t.done));
     }
 
