@@ -25,7 +25,7 @@ public class SaveManager : Singleton<SaveManager> {
         if (Serializer.SaveExists<SaveData>(SavePath())) {
             saveData = Serializer.Load<SaveData>(SavePath());
             LoadDatabase();
-            return true;
+            return saveData != null;
         }
         return false;
     }

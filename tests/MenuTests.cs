@@ -51,6 +51,12 @@ public class MenuTests
         Assert.False(File.Exists(first.SavePath));
         HostRun third = HostRun.Start("wait 3.2\nStartScreen.StartGame\nwait 1\nshow\n", first.DataPath);
         Assert.True(third.Shows[0].ContainsKey("namePrompt"));
+        // A save that can't be read asks for a name too, and the new save takes its place.
+        File.WriteAllBytes(first.SavePath, Enumerable.Repeat((byte)7, 5000).ToArray());
+        HostRun fourth = HostRun.Start("wait 3.2\nStartScreen.StartGame\nwait 0.5\nshow\ntype username Bob\nLoadingStartScreen.CreateSave\nwait 3.2\nshow\n", first.DataPath);
+        Assert.True(fourth.Shows[0].ContainsKey("namePrompt"));
+        Assert.Equal("Bob", fourth.Shows[1]["headerUsername"]);
+        Assert.Equal("Bob", fourth.Save().username);
     }
 
     [Fact]
