@@ -68,7 +68,9 @@ public class FightManager : Singleton<FightManager> {
         this.firstPlayerMode = firstPlayerMode;
         this.secondPlayerMode = secondPlayerMode;
         // Match count survives scene reloads on this singleton; it starts at 1, is raised by
-        // UpdateEndMatch and is cleared by EndFight for the next run.
+        // UpdateEndMatch and is cleared by EndFight for the next run. A run starts on a streak,
+        // which a lost or drawn match ends.
+        streak = matches == 0 ? true : streak;
         matches = matches == 0 ? 1 : matches;
         referencerScript = FindObjectOfType<FightReferencer>();
         firstPlayerSpot = referencerScript.firstPlayerSpot;
@@ -414,7 +416,6 @@ public class FightManager : Singleton<FightManager> {
             finalWinner = PlayerNumber.None;
             countingDown = false;
             continueFight = false;
-            streak = false;
         }
     }
 

@@ -118,8 +118,8 @@ public class FightTests
         SaveData save = run.Save();
         Assert.Equal(2, save.progress.championships);
         Assert.Equal(2, save.progress.championshipWins);
-        // 100 for each match won, and 500 on completing each run.
-        Assert.Equal(2400, save.properties.money);
+        // 100 for each match won, and 500 on completing each run with 200 more for its unbroken streak.
+        Assert.Equal(2800, save.properties.money);
         Assert.Equal(new[] { true, true, true }, save.properties.titleData.Select(t => t.done));
     }
 
