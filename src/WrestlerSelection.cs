@@ -220,6 +220,7 @@ public class WrestlerSelection : MonoBehaviour
             secondPlayerAvatarHolder.SetActive(false);
             selectName.text = "Demarrer combat";
             selectButtonName.text = "Choisir";
+            selected = false;
         }
         else if (firstPlayerAvatarHolder.activeSelf)
         {
@@ -229,6 +230,7 @@ public class WrestlerSelection : MonoBehaviour
             firstPlayerAvatar.sprite = null;
             firstPlayerAvatarHolder.SetActive(false);
             selectName.text = "Choisir lutteur";
+            selected = false;
         }
         else
         {

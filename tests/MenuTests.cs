@@ -143,12 +143,13 @@ public class MenuTests
     public void FreePickTakesTwoFightersAndAStage()
     {
         HostRun run = HostRun.Start(FreePick + "click character2\nshow\nWrestlerSelection.SetWrestler\nclick character1\nshow\n" +
-            "WrestlerSelection.CancelWrestler\nshow\nclick character0\nWrestlerSelection.SetWrestler\nWrestlerSelection.SetWrestler\nshow\n" +
+            "WrestlerSelection.CancelWrestler\nWrestlerSelection.SetWrestler\nshow\nclick character0\nWrestlerSelection.SetWrestler\nWrestlerSelection.SetWrestler\nshow\n" +
             "WrestlerSelection.PreviousStage\nshow\nWrestlerSelection.NextStage\nWrestlerSelection.NextStage\nshow\nWrestlerSelection.PreviousStage\n" +
             "WrestlerSelection.SelectStage\nshow\n");
         Assert.Equal("Ramsi", run.Shows[0]["firstWrestlerName"]);
         Assert.Equal("image RamsiSprite fill 1.000", run.Shows[0]["firstPlayerAvatarHolder"]);
         Assert.Equal("Kodo", run.Shows[1]["secondWrestlerName"]);
+        // The cancelled pick is not committed by the next press: the opponent is picked anew.
         Assert.False(run.Shows[2].ContainsKey("secondPlayerAvatarHolder"));
         Assert.Equal("Brutus", run.Shows[3]["secondWrestlerName"]);
         Assert.Equal("Arena", run.Shows[3]["stageName"]);
