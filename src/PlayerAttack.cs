@@ -7,6 +7,7 @@ using UnityEngine;
 public class PlayerAttack : MonoBehaviour {
 	public bool attacking;
 	public bool dodging;
+	private int runningActions;
 	public Animator animator;
 	public PlayerInfo infoScript;
 
@@ -187,7 +188,11 @@ public class PlayerAttack : MonoBehaviour {
 		// Other scripts read currentAction to block movement, animation changes and damage during
 		// the action.
 		infoScript.currentAction = action; // Flag action
+		runningActions++;
 		yield return new WaitForSeconds(duration);
+		// A light punch chained onto this action is still running; its own timer ends the action.
+		if (--runningActions > 0)
+			yield break;
 		infoScript.currentAction = WrestlerAction.Neutral;
 
 		if (action == WrestlerAction.Attack)

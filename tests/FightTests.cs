@@ -43,7 +43,8 @@ public class FightTests
     public void ButtonsWalkAndPunchForStamina()
     {
         HostRun run = HostRun.Start(FreePick(Brutus, Kodo) + "wait 3\nshow\npress forwardButton\nwait 1\nshow\nwait 4\nrelease forwardButton\n" +
-            "wait 1\nshow\ntap secondButton\nshow\ntap firstButton\nshow\n");
+            "wait 1\nshow\ntap secondButton\nshow\ntap firstButton\nshow\n" +
+            "wait 4\ntap firstButton\nwait 0.5\ntap firstButton\nwait 0.6\nshow\ntap secondButton\nshow\n");
         var start = run.Shows[0];
         var walked = run.Shows[1];
         Assert.True(HostRun.X(walked, "Brutus") > HostRun.X(start, "Brutus") + 0.5f);
@@ -54,6 +55,8 @@ public class FightTests
         Assert.True(HostRun.Fill(run.Shows[3], "firstPlayerStamina") > rested);
         // A light punch takes 1.1.
         Assert.InRange(HostRun.Fill(run.Shows[3], "firstPlayerStamina") - HostRun.Fill(run.Shows[4], "firstPlayerStamina"), 0.07f, 0.075f);
+        // Two chained light punches: the first one's end leaves the second running, so an uppercut is still refused.
+        Assert.Equal(HostRun.Fill(run.Shows[5], "firstPlayerStamina"), HostRun.Fill(run.Shows[6], "firstPlayerStamina"));
     }
 
     [Fact]
