@@ -170,9 +170,9 @@ public class AIState : MonoBehaviour
 
 	public void StopSmash()
 	{
+		CancelInvoke("Smash");
 		if (brainScript.currentState == WrestlerState.Roffo)
 		{
-			CancelInvoke("Smash");
 			PlayerNumber winner = FightManager.Instance.winner;
 			if (brainScript.currentRoffo == RoffoMode.Smash && winner != PlayerNumber.None)
 			{
