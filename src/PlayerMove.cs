@@ -64,16 +64,15 @@ public class PlayerMove : MonoBehaviour {
 		}
 
 		// Expend stamina
-		if ((int)forward == 0)
+		if (forward == 0.0f)
 			ExpendStamina(0.03f);
 		else
 			ExpendStamina(-0.06f);
 	}
 
 	void LateUpdate() {
-		// Keeps fighters on the z=0 plane, but the int cast leaves any drift between -1 and 1
-		// uncorrected.
-		if ((int)transform.position.z != 0) {
+		// Keeps fighters on the z=0 plane.
+		if (transform.position.z != 0.0f) {
 			transform.position = new Vector3(transform.position.x, transform.position.y, 0.0f);
 		}
 	}
