@@ -77,6 +77,7 @@ public class SoundManager : Singleton<SoundManager>
 		{
 			if (!fadeLock)
 			{
+				audioSource.UnPause();
 				fadeRoutine = StartCoroutine(FadeMusic(0.1f, 0.06f));
 			}
 		}
@@ -99,8 +100,8 @@ public class SoundManager : Singleton<SoundManager>
 			yield return new WaitForSecondsRealtime(interval);
 			audioSource.volume += fadeValue;
 			
-			// Volume is floored at 0.1, not 0, and the source pauses there. Unpausing later fades
-			// up from that level.
+			// Volume is floored at 0.1, not 0, and the source pauses there. Unpausing plays it
+			// again and fades up from that level.
 			if (audioSource.volume <= 0.1f)
 			{
 				audioSource.volume = 0.1f;
