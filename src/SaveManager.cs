@@ -99,7 +99,7 @@ public class SaveManager : Singleton<SaveManager> {
     }
 
     private string VersionText() {
-        return version.ToString().Replace('.', '_').Trim();
+        return version.ToString(System.Globalization.CultureInfo.InvariantCulture).Replace('.', '_').Trim();
     }
 }
 
