@@ -218,7 +218,7 @@ public class WrestlerSelection : MonoBehaviour
             secondWrestlerName.text = "???";
             secondPlayerAvatar.sprite = null;
             secondPlayerAvatarHolder.SetActive(false);
-            selectName.text = "Demarrer combat";
+            selectName.text = "Choix de l'adversaire";
             selectButtonName.text = "Choisir";
             selected = false;
         }
