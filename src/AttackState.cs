@@ -5,6 +5,7 @@ public class AttackState : StateMachineBehaviour
 {
 	int attackBurst;
 	public bool attacking;
+	Coroutine attackWait;
 
 	public Animator animator;
 	public Animator Animator;
@@ -64,7 +65,11 @@ public class AttackState : StateMachineBehaviour
 	{
 		attacking = false;
 		attackBurst = 0;
-		stateScript.CancelInvoke("AttackWait");
+		if (attackWait != null)
+		{
+			stateScript.StopCoroutine(attackWait);
+		}
+		brainScript.currentAction = WrestlerAction.Neutral;
 		animator.SetInteger("AttackBurst", attackBurst);
 		stateScript.StopSmash();
 	}
@@ -113,7 +118,7 @@ public class AttackState : StateMachineBehaviour
 				}
 
 				brainScript.attackType = HitboxType.High;
-				stateScript.StartCoroutine(AttackWait(CurrentClipTime));
+				attackWait = stateScript.StartCoroutine(AttackWait(CurrentClipTime));
 				stateScript.ExpendStamina(-1.1f);
 			}
 			else if (light_uppercut > 5)
@@ -139,7 +144,7 @@ public class AttackState : StateMachineBehaviour
 				}
 
 				brainScript.attackType = HitboxType.High;
-				stateScript.StartCoroutine(AttackWait(CurrentClipTime));
+				attackWait = stateScript.StartCoroutine(AttackWait(CurrentClipTime));
 				stateScript.ExpendStamina(-3f);
 			}
 		}
@@ -163,7 +168,7 @@ public class AttackState : StateMachineBehaviour
 				}
 
 				brainScript.attackType = HitboxType.Middle;
-				stateScript.StartCoroutine(AttackWait(CurrentClipTime));
+				attackWait = stateScript.StartCoroutine(AttackWait(CurrentClipTime));
 			}
 		}
 	}
