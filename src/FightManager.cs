@@ -369,11 +369,12 @@ public class FightManager : Singleton<FightManager> {
 
     private void SaveMatchResults() {
         if (firstPlayerMode == PlayerMode.Player) {
-            if (draw) {
+            // The match's result, not its last round's: a drawn last round can still settle it.
+            if (finalWinner == PlayerNumber.None) {
                 streak = false;
                 SaveManager.Instance.SaveData.progress.draws++;
             } else {
-                if (winner == PlayerNumber.First) {
+                if (finalWinner == PlayerNumber.First) {
                     SaveManager.Instance.SaveData.progress.wins++;
                     int prize = 0;
                     prize = SelectionManager.Instance.GetGameMode().ModeRewards.matchReward;
@@ -385,7 +386,7 @@ public class FightManager : Singleton<FightManager> {
                         }
                     }
                     SaveManager.Instance.SaveData.properties.money += prize;
-                } else if (winner == PlayerNumber.Second) {
+                } else if (finalWinner == PlayerNumber.Second) {
                     streak = false;
                     SaveManager.Instance.SaveData.progress.losses++;
                 }

@@ -96,6 +96,16 @@ public class FightTests
         Assert.Equal(1, save.progress.wins);
         // Match reward 50, and the completion reward 50 on the mode's only match.
         Assert.Equal(1100, save.properties.money);
+
+        // Won by a knockout, then a double knockout scores both: 2-1, a match won and paid as such.
+        string fight = "wait 3\n" + string.Concat(Enumerable.Repeat("press forwardButton\nwait 1.5\nrelease forwardButton\n" +
+            string.Concat(Enumerable.Repeat("tap firstButton\nwait 0.7\nshow\n", 6)), 11)) + HostRun.Watch(12);
+        HostRun settled = HostRun.Start(FreePick(Brutus, Ramsi, "Slider.set_value 60\nSettingsSelection.Save\n") + fight, seed: "2");
+        Assert.Equal(new[] { "You win", "Round 2", "Ready", "Fight", "KO", "Draw" }, settled.Announcements.SkipWhile(a => a != "You win").Take(6));
+        Assert.Equal("MainMenu", settled.Scenes.Last());
+        save = settled.Save();
+        Assert.Equal((1, 0, 0), (save.progress.wins, save.progress.losses, save.progress.draws));
+        Assert.Equal(1100, save.properties.money);
     }
 
     [Fact]
