@@ -28,7 +28,7 @@ public class FightTests
     [Fact]
     public void TheAIWaitsWalksUpPunchesAndBacksOff()
     {
-        HostRun run = HostRun.Start(FreePick(Brutus, Kodo) + HostRun.Watch(20, 0.25f));
+        HostRun run = HostRun.Start(FreePick(Brutus, Kodo) + HostRun.Watch(20, 0.25f), seed: "1");
         List<float> x = run.Shows.Select(s => HostRun.X(s, "Kodo")).ToList();
         // Still through the announcements, then up to the player standing at -2.5.
         Assert.All(x.Take(10), v => Assert.Equal(2.5f, v, 2));
