@@ -382,7 +382,7 @@ public class FightManager : Singleton<FightManager> {
                     if (matches == maxMatches) {
                         prize += SelectionManager.Instance.GetGameMode().ModeRewards.completionReward;
                         if (streak) {
-                            prize += SelectionManager.instance.GetGameMode().ModeRewards.streakReward;
+                            prize += SelectionManager.Instance.GetGameMode().ModeRewards.streakReward;
                         }
                     }
                     SaveManager.Instance.SaveData.properties.money += prize;

@@ -11,9 +11,9 @@ public class FightStarter : MonoBehaviour {
 	/// Music starts before the fight, and the UI is preset only after StartFight has run.
 	/// </summary>
 	private void Start() {
-		SingletonBase<SoundManager>.Instance.PlayBGM("Bgm2");
-		SingletonBase<SoundManager>.Instance.PauseBGM(false);
-		SingletonBase<FightManager>.Instance.StartFight();
+		SoundManager.Instance.PlayBGM("Bgm2");
+		SoundManager.Instance.PauseBGM(false);
+		FightManager.Instance.StartFight();
 		uiScript.PresetInfo();
 	}
 }

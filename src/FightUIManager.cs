@@ -54,7 +54,7 @@ public class FightUIManager : MonoBehaviour {
     /// triggered.
     /// </summary>
     public float CurrentClipTime { get { return announcerAnimator.GetCurrentAnimatorStateInfo(0).length; } }
-    public string RoundName { get { return SingletonBase<FightManager>.Instance.rounds.ToString(); } }
+    public string RoundName { get { return FightManager.Instance.rounds.ToString(); } }
 
     /// <summary>
     /// Holds either a PlayerInfo or an AIBrain; typed as UnityEngine.Object so one field serves
@@ -71,9 +71,9 @@ public class FightUIManager : MonoBehaviour {
 
     void Start()
     {
-        firstPlayerName.text = SingletonBase<SelectionManager>.Instance.GetPlayer().Name;
-        secondPlayerName.text = SingletonBase<SelectionManager>.Instance.GetOpponent().Name;
-        timer.text = SingletonBase<FightManager>.Instance.maxMatchTime.ToString("f0");
+        firstPlayerName.text = SelectionManager.Instance.GetPlayer().Name;
+        secondPlayerName.text = SelectionManager.Instance.GetOpponent().Name;
+        timer.text = FightManager.Instance.maxMatchTime.ToString("f0");
     }
 
     /// <summary>
@@ -81,8 +81,8 @@ public class FightUIManager : MonoBehaviour {
     /// takes precedence over an AIBrain on the same object.
     /// </summary>
     public void PresetInfo() {
-        firstPlayerInfoScript = SingletonBase<FightManager>.Instance.firstPlayer.GetComponent<PlayerInfo>() ? (UnityEngine.Object)SingletonBase<FightManager>.Instance.firstPlayer.GetComponent<PlayerInfo>() : SingletonBase<FightManager>.Instance.firstPlayer.GetComponent<AIBrain>();
-        secondPlayerInfoScript = SingletonBase<FightManager>.Instance.secondPlayer.GetComponent<PlayerInfo>() ? (UnityEngine.Object)SingletonBase<FightManager>.Instance.secondPlayer.GetComponent<PlayerInfo>() : SingletonBase<FightManager>.Instance.secondPlayer.GetComponent<AIBrain>();
+        firstPlayerInfoScript = FightManager.Instance.firstPlayer.GetComponent<PlayerInfo>() ? (UnityEngine.Object)FightManager.Instance.firstPlayer.GetComponent<PlayerInfo>() : FightManager.Instance.firstPlayer.GetComponent<AIBrain>();
+        secondPlayerInfoScript = FightManager.Instance.secondPlayer.GetComponent<PlayerInfo>() ? (UnityEngine.Object)FightManager.Instance.secondPlayer.GetComponent<PlayerInfo>() : FightManager.Instance.secondPlayer.GetComponent<AIBrain>();
         InitControls();
     }
 
@@ -205,7 +205,7 @@ public class FightUIManager : MonoBehaviour {
     /// do nothing here.
     /// </summary>
     void RoundTimeout() {
-        WrestlerState fightState = SingletonBase<FightManager>.Instance.GetPriorityFightState();
+        WrestlerState fightState = FightManager.Instance.GetPriorityFightState();
         switch (fightState) {
             case WrestlerState.Lewato:
                 PlayerNumber winner = 0;
@@ -235,13 +235,13 @@ public class FightUIManager : MonoBehaviour {
                 // Set before EndRound so FinishAnnounce shows "Timeout" first; FinishAnnounce
                 // clears it.
                 timeout = true;
-                SingletonBase<FightManager>.Instance.EndRound(winner,WinType.Timeout);
+                FightManager.Instance.EndRound(winner,WinType.Timeout);
                 break;
             case WrestlerState.Roffo:
-                RoffoMode mode = SingletonBase<FightManager>.Instance.roffoMode;
+                RoffoMode mode = FightManager.Instance.roffoMode;
                 switch (mode) {
                     case RoffoMode.Prepare:
-                        SingletonBase<FightManager>.Instance.EndRoffoPrepare();
+                        FightManager.Instance.EndRoffoPrepare();
                         break;
                     case RoffoMode.Smash:
                         PlayerNumber smashWinner = 0;
@@ -252,7 +252,7 @@ public class FightUIManager : MonoBehaviour {
                         } else if (resistanceBar.fillAmount < 0.5f) {
                             smashWinner = PlayerNumber.First;
                         }
-                        SingletonBase<FightManager>.Instance.EndRoffoSmash(smashWinner);
+                        FightManager.Instance.EndRoffoSmash(smashWinner);
                         break;
                     default:
                         break;
@@ -301,10 +301,10 @@ public class FightUIManager : MonoBehaviour {
     public void Pause(bool pause) {
         // Pausing is refused during an announcement or once a winner is set, so the menu cannot
         // hide those screens.
-        if ((announcing || SingletonBase<FightManager>.Instance.winner != PlayerNumber.None)) {
+        if ((announcing || FightManager.Instance.winner != PlayerNumber.None)) {
             return;
         }
-        SingletonBase<FightManager>.Instance.Pause(pause);
+        FightManager.Instance.Pause(pause);
         if (pause) {
             pauseHolder.SetActive(true);
         } else {
@@ -314,8 +314,8 @@ public class FightUIManager : MonoBehaviour {
 
     public void Quit() {
         // Unpause before quitting so the paused state does not carry into the next scene.
-        SingletonBase<FightManager>.Instance.Pause(false);
-        SingletonBase<FightManager>.Instance.Quit();
+        FightManager.Instance.Pause(false);
+        FightManager.Instance.Quit();
     }
 
     public void QuitGame() {
@@ -342,7 +342,7 @@ public class FightUIManager : MonoBehaviour {
     }
 
     string GetRoundName() {
-        if (SingletonBase<FightManager>.Instance.IsFinalRound()) {
+        if (FightManager.Instance.IsFinalRound()) {
             return "Final Round";
         } else {
             return "Round " + RoundName;
@@ -355,9 +355,9 @@ public class FightUIManager : MonoBehaviour {
     /// empty string in black.
     /// </summary>
     string GetWinnerName(out Color color) {
-        PlayerMode firstPlayerMode = SingletonBase<FightManager>.Instance.firstPlayerMode;
-        PlayerNumber winner = SingletonBase<FightManager>.Instance.winner;
-        bool draw = SingletonBase<FightManager>.Instance.draw;
+        PlayerMode firstPlayerMode = FightManager.Instance.firstPlayerMode;
+        PlayerNumber winner = FightManager.Instance.winner;
+        bool draw = FightManager.Instance.draw;
         if (firstPlayerMode == PlayerMode.Player) {
             if (draw) {
                 color = ColorUtils.HexToColor("#0d49a3");
@@ -417,37 +417,37 @@ public class FightUIManager : MonoBehaviour {
     /// </summary>
     public IEnumerator PrepareAnnounce() {
         Announce(GetRoundName());
-        SingletonBase<SoundManager>.Instance.PlaySFX("daan");
+        SoundManager.Instance.PlaySFX("daan");
         yield return new WaitForSeconds(CurrentClipTime);
         Announce("Ready");
-        SingletonBase<SoundManager>.Instance.PlaySFX("daan");
+        SoundManager.Instance.PlaySFX("daan");
         yield return new WaitForSeconds(CurrentClipTime);
         Announce("Fight",ColorUtils.HexToColor("#AE0000FF"));
-        SingletonBase<SoundManager>.Instance.PlaySFX("punch");
+        SoundManager.Instance.PlaySFX("punch");
         yield return new WaitForSeconds(CurrentClipTime);
     }
 
     public IEnumerator PrepareRoffoAnnounce() {
         Announce("Roffo Phase",Color.black);
-        SingletonBase<SoundManager>.Instance.PlaySFX("daan");
+        SoundManager.Instance.PlaySFX("daan");
         yield return new WaitForSeconds(CurrentClipTime);
         Announce("Ready",Color.black);
-        SingletonBase<SoundManager>.Instance.PlaySFX("daan");
+        SoundManager.Instance.PlaySFX("daan");
         yield return new WaitForSeconds(CurrentClipTime);
         Announce("Fight", ColorUtils.HexToColor("#AE0000FF"));
-        SingletonBase<SoundManager>.Instance.PlaySFX("fight");
+        SoundManager.Instance.PlaySFX("fight");
         yield return new WaitForSeconds(CurrentClipTime);
     }
 
     public IEnumerator SmashRoffoAnnounce() {
         Announce("Smash Phase", Color.black);
-        SingletonBase<SoundManager>.Instance.PlaySFX("daan");
+        SoundManager.Instance.PlaySFX("daan");
         yield return new WaitForSeconds(CurrentClipTime);
         Announce("Ready", Color.black);
-        SingletonBase<SoundManager>.Instance.PlaySFX("daan");
+        SoundManager.Instance.PlaySFX("daan");
         yield return new WaitForSeconds(CurrentClipTime);
         Announce("Smash", ColorUtils.HexToColor("#AE0000FF"));
-        SingletonBase<SoundManager>.Instance.PlaySFX("punch");
+        SoundManager.Instance.PlaySFX("punch");
         yield return new WaitForSeconds(CurrentClipTime);
     }
 
@@ -457,11 +457,11 @@ public class FightUIManager : MonoBehaviour {
     public IEnumerator FinishAnnounce() {
         if (timeout) {
             Announce("Timeout");
-            SingletonBase<SoundManager>.Instance.PlaySFX("punch");
+            SoundManager.Instance.PlaySFX("punch");
             yield return new WaitForSeconds(CurrentClipTime);
             timeout = false;
         }
-        WinType winType = SingletonBase<FightManager>.Instance.winType;
+        WinType winType = FightManager.Instance.winType;
         if (winType == WinType.Knockout) {
             Announce("KO",ColorUtils.HexToColor("#AE0000FF"));
             yield return new WaitForSeconds(CurrentClipTime);
@@ -489,7 +489,7 @@ public class FightUIManager : MonoBehaviour {
                 counting = true;
                 countdown--;
                 Announce(countdown.ToString());
-                SingletonBase<SoundManager>.Instance.PlaySFX("daan");
+                SoundManager.Instance.PlaySFX("daan");
                 yield return new WaitForSeconds(CurrentClipTime);
                 counting = false;
             }

@@ -11,8 +11,8 @@ public class FocusTargetGroup : MonoBehaviour {
 	/// Both fighters must already exist on FightManager by Start.
 	/// </summary>
 	void Start () {
-		firstTarget = SingletonBase<FightManager>.Instance.firstPlayer.transform;
-		secondTarget = SingletonBase<FightManager>.Instance.secondPlayer.transform;
+		firstTarget = FightManager.Instance.firstPlayer.transform;
+		secondTarget = FightManager.Instance.secondPlayer.transform;
 	}
 	
 	void LateUpdate () {

@@ -67,7 +67,7 @@ public class PlayerAttack : MonoBehaviour {
 	public void LightPunch() {
 		// LightPunch does not check attacking, so light punches can chain while a previous punch
 		// is still active.
-		if (IsDead || SingletonBase<FightManager>.Instance.winner != PlayerNumber.None)
+		if (IsDead || FightManager.Instance.winner != PlayerNumber.None)
 			return;
 
 		// Punches alternate hands: each successful punch flips attackDirection for the next one.
@@ -111,7 +111,7 @@ public class PlayerAttack : MonoBehaviour {
 
 	public void UppercutPunch() {
 		// Uppercuts cost 3.0 stamina and always target the High hitbox.
-		if (IsDead || attacking || SingletonBase<FightManager>.Instance.winner != PlayerNumber.None)
+		if (IsDead || attacking || FightManager.Instance.winner != PlayerNumber.None)
 			return;
 		
 		DirectionType dir = infoScript.attackDirection;
@@ -141,7 +141,7 @@ public class PlayerAttack : MonoBehaviour {
 
 	public void Dodge() {
 		// Dodge has no stamina minimum; with 0.5 left it still runs and stamina clamps to 0.
-		if (IsDead || attacking || SingletonBase<FightManager>.Instance.winner != PlayerNumber.None)
+		if (IsDead || attacking || FightManager.Instance.winner != PlayerNumber.None)
 			return;
 
 		animator.SetTrigger("Dodge");
@@ -150,17 +150,17 @@ public class PlayerAttack : MonoBehaviour {
 	}
 
 	public void RoffoStance() {
-		if (IsDead || SingletonBase<FightManager>.Instance.winner != PlayerNumber.None)
+		if (IsDead || FightManager.Instance.winner != PlayerNumber.None)
 			return;
 
 		// The first press enters Roffo through FightManager; later presses only act during the
 		// Smash phase.
 		if (infoScript.currentState != WrestlerState.Roffo)
-			SingletonBase<FightManager>.Instance.InitiateRoffo(infoScript.playerNumber);
+			FightManager.Instance.InitiateRoffo(infoScript.playerNumber);
 		else if (infoScript.currentState == WrestlerState.Roffo) {
-			RoffoMode roffoMode = SingletonBase<FightManager>.Instance.roffoMode;
+			RoffoMode roffoMode = FightManager.Instance.roffoMode;
 			if (roffoMode == RoffoMode.Smash) {
-				SingletonBase<FightManager>.Instance.RoffoSmash(infoScript.playerNumber);
+				FightManager.Instance.RoffoSmash(infoScript.playerNumber);
 			}
 		}
 	}

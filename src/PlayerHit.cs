@@ -38,8 +38,8 @@ public class PlayerHit : MonoBehaviour {
 
 		// Particle indexes 0 and 1 are the block and hit effects, matching the PoolManager indexes
 		// used in GetHit.
-		blockParticle = SingletonBase<Database>.Instance.GetParticle(0);
-		hitParticle = SingletonBase<Database>.Instance.GetParticle(1);
+		blockParticle = Database.Instance.GetParticle(0);
+		hitParticle = Database.Instance.GetParticle(1);
 
 		Hitbox[] hitboxes = GetComponentsInChildren<Hitbox>();
 		foreach (Hitbox hitbox in hitboxes)
@@ -58,51 +58,51 @@ public class PlayerHit : MonoBehaviour {
 		if (infoScript.currentState== WrestlerState.Lewato) {
 			// Neutral block
 			if (infoScript.currentAction == WrestlerAction.Neutral) {
-				SingletonBase<PoolManager>.Instance.UseParticle(0, contactPoint);
+				PoolManager.Instance.UseParticle(0, contactPoint);
 				animator.SetTrigger("Block");
-				SingletonBase<SoundManager>.Instance.PlaySFX("daan");
+				SoundManager.Instance.PlaySFX("daan");
 				return;
 			}else if (infoScript.currentAction == WrestlerAction.Dodge) {
 				return;
 			}else if (infoScript.currentAction == WrestlerAction.Attack) {
-				SingletonBase<PoolManager>.Instance.UseParticle(1, contactPoint);
+				PoolManager.Instance.UseParticle(1, contactPoint);
 				Health -= damage;
 				Health = Health < 0.0f ? 0.0f : Health;
 				animator.SetTrigger("PunchHitKnockback");
 				camScript.Shake();
-				SingletonBase<SoundManager>.Instance.PlaySFX("punch");
+				SoundManager.Instance.PlaySFX("punch");
 			}
 
 			// Knockout happens only at exactly zero; the clamp above turns any overkill into zero.
 			if (Health == 0.0f) {
 				animator.SetTrigger("SmashHitForward");
 				animator.SetBool("Kneel", true);
-				SingletonBase<SoundManager>.Instance.PlaySFX("daan");
+				SoundManager.Instance.PlaySFX("daan");
 				infoScript.dead = true;
-				SingletonBase<FightManager>.Instance.EndRound(infoScript.playerNumber, WinType.Knockout);
+				FightManager.Instance.EndRound(infoScript.playerNumber, WinType.Knockout);
 			}
 
 			uiScript.TrailPlayerHealth(infoScript.playerNumber, this);
 		}else if (infoScript.currentState == WrestlerState.Roffo) {
-			RoffoMode roffoMode = SingletonBase<FightManager>.Instance.roffoMode;
+			RoffoMode roffoMode = FightManager.Instance.roffoMode;
 			if (roffoMode == RoffoMode.Prepare) {
 				// Neutral block
 				if (infoScript.currentAction == WrestlerAction.Neutral) {
-					SingletonBase<PoolManager>.Instance.UseParticle(0, contactPoint);
+					PoolManager.Instance.UseParticle(0, contactPoint);
 					// A neutral block passes one sixth of the damage, for example 12 power gives
 					// 2.
 					float knockdownDamage = damage / 6.0f;
-					SingletonBase<FightManager>.Instance.RoffoHit(knockdownDamage, infoScript.playerNumber);
-					SingletonBase<SoundManager>.Instance.PlaySFX("daan");
+					FightManager.Instance.RoffoHit(knockdownDamage, infoScript.playerNumber);
+					SoundManager.Instance.PlaySFX("daan");
 				}else if (infoScript.currentAction == WrestlerAction.Attack) {
-					SingletonBase<PoolManager>.Instance.UseParticle(1, contactPoint);
+					PoolManager.Instance.UseParticle(1, contactPoint);
 					// Being hit mid-attack passes one third of the damage, for example 12 gives 4,
 					// twice the blocked amount.
 					float knockdownDamage = damage / 3.0f;
-					SingletonBase<FightManager>.Instance.RoffoHit(knockdownDamage, infoScript.playerNumber);
+					FightManager.Instance.RoffoHit(knockdownDamage, infoScript.playerNumber);
 					animator.SetTrigger("PunchHitRoffo");
 					camScript.Shake();
-					SingletonBase<SoundManager>.Instance.PlaySFX("punch");
+					SoundManager.Instance.PlaySFX("punch");
 				}
 			}
 		}

@@ -58,7 +58,7 @@ public class PlayerMove : MonoBehaviour {
 
 		if (infoScript.currentState == WrestlerState.Lewato && forward != 0.0f) {
 			controller.Move(transform.forward * forward * Time.smoothDeltaTime);
-		}else if (infoScript.currentState == WrestlerState.Roffo && SingletonBase<FightManager>.Instance.roffoMode == RoffoMode.Prepare) {
+		}else if (infoScript.currentState == WrestlerState.Roffo && FightManager.Instance.roffoMode == RoffoMode.Prepare) {
 			// During Roffo Prepare the player is pushed forward at a fixed 4 units per second.
 			controller.Move(transform.forward * 4.0f * Time.smoothDeltaTime);
 		}

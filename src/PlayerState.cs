@@ -32,8 +32,8 @@ public class PlayerState : MonoBehaviour {
 
 	void Update() {
 		// Start
-		if (SingletonBase<FightManager>.Instance.countingDown && Input.anyKeyDown)
-			SingletonBase<FightManager>.Instance.ContinueFight();
+		if (FightManager.Instance.countingDown && Input.anyKeyDown)
+			FightManager.Instance.ContinueFight();
 		
 		UpdateStates();
 		
@@ -44,7 +44,7 @@ public class PlayerState : MonoBehaviour {
 			
 			// In Standby the player is posed as idle, but the Roffo pose is shown when the fight
 			// is in Roffo overall.
-			if (SingletonBase<FightManager>.Instance.GetPriorityFightState() == WrestlerState.Roffo) {
+			if (FightManager.Instance.GetPriorityFightState() == WrestlerState.Roffo) {
 				// Lock layer weight
 				if (animator.GetLayerWeight(1) != 0.0f)
 					animator.SetLayerWeight(1, 0.0f);
@@ -68,11 +68,11 @@ public class PlayerState : MonoBehaviour {
 	}
 
 	void UpdateStates() {
-		WrestlerState state = SingletonBase<FightManager>.Instance.GetFightState(infoScript.playerNumber);
+		WrestlerState state = FightManager.Instance.GetFightState(infoScript.playerNumber);
 		if (infoScript.currentState != state)
 			infoScript.currentState = state;
 		
-		RoffoMode roffo = SingletonBase<FightManager>.Instance.roffoMode;
+		RoffoMode roffo = FightManager.Instance.roffoMode;
 		if (infoScript.currentState == WrestlerState.Roffo) {
 			if (infoScript.currentRoffo != roffo)
 				infoScript.currentRoffo = roffo;
@@ -127,8 +127,8 @@ public class PlayerState : MonoBehaviour {
 			animator.SetBool("Roffo", true);
 			animator.SetFloat("Forward", 0.0f);
 			
-			RoffoMode roffoMode = SingletonBase<FightManager>.Instance.roffoMode;
-			PlayerNumber winner = SingletonBase<FightManager>.Instance.winner;
+			RoffoMode roffoMode = FightManager.Instance.roffoMode;
+			PlayerNumber winner = FightManager.Instance.winner;
 			// The smash result is applied only once per object, since smashEnd is never reset
 			// here.
 			if (roffoMode == RoffoMode.Smash && winner != PlayerNumber.None && !smashEnd) {
@@ -136,10 +136,10 @@ public class PlayerState : MonoBehaviour {
 
 				// knockdownType 1 plays the forward knockdown using roffoCharge; type 2 uses the
 				// Smash trigger pair.
-				int knockType = SingletonBase<FightManager>.Instance.knockdownType;
+				int knockType = FightManager.Instance.knockdownType;
 				if (winner == infoScript.playerNumber) {
 					if (knockType == 1)
-						animator.SetFloat("RoffoDir", SingletonBase<FightManager>.Instance.roffoCharge);
+						animator.SetFloat("RoffoDir", FightManager.Instance.roffoCharge);
 					else if (knockType == 2)
 						animator.SetTrigger("Smash");
 
@@ -156,7 +156,7 @@ public class PlayerState : MonoBehaviour {
 				smashEnd = true;
 			}else if (roffoMode == RoffoMode.Prepare) {
 				animator.SetBool("RoffoMove", true);
-				animator.SetFloat("RoffoDir", SingletonBase<FightManager>.Instance.roffoCharge);
+				animator.SetFloat("RoffoDir", FightManager.Instance.roffoCharge);
 			}else {
 				animator.SetBool("RoffoMove", false);
 			}
@@ -173,7 +173,7 @@ public class PlayerState : MonoBehaviour {
 			animator.SetFloat("Forward", 0.0f);
 			// Once a dance is chosen it never changes, even if danceType changes later.
 			if (!animator.GetBool("Dance1") && !animator.GetBool("Dance2")) { // Pick once then lock forever
-				int danceType = SingletonBase<FightManager>.Instance.danceType;
+				int danceType = FightManager.Instance.danceType;
 				animator.SetBool("Dance1", false);
 				animator.SetBool("Dance2", false);
 				if (danceType == 1)

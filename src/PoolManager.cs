@@ -17,9 +17,9 @@ public class PoolManager : SingletonTemp<PoolManager> {
 
     void Start() {
         particles = new List<GameObject>();
-        for (int i = 0, parCount = SingletonBase<Database>.Instance.particles.Count; i < parCount; i++) {
+        for (int i = 0, parCount = Database.Instance.particles.Count; i < parCount; i++) {
             for (int j = 0; j < initialSpawnCount; j++) {
-                GameObject obj = Instantiate(SingletonBase<Database>.Instance.particles[i]);
+                GameObject obj = Instantiate(Database.Instance.particles[i]);
                 PoolObject poolObj = obj.AddComponent<PoolObject>();
                 poolObj.Init(i);
                 particles.Add(obj);
@@ -50,7 +50,7 @@ public class PoolManager : SingletonTemp<PoolManager> {
             if (counter >= maxObjectsAllowed) {
                 return false;
             }
-            GameObject obj = Instantiate(SingletonBase<Database>.Instance.particles[id]);
+            GameObject obj = Instantiate(Database.Instance.particles[id]);
             obj.transform.position = position;
             PoolObject poolObj = obj.AddComponent<PoolObject>();
             poolObj.Init(id);

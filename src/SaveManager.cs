@@ -46,8 +46,8 @@ public class SaveManager : Singleton<SaveManager> {
         SaveProperties properties = new SaveProperties();
         properties.money = 1000;
         properties.inventory = new List<PlayerItem>();
-        properties.wrestlerData = SingletonBase<Database>.Instance.wrestlers.Select(x => x.SaveData).ToList();
-        properties.titleData = SingletonBase<Database>.Instance.titles.Select(x => x.SaveData).ToList();
+        properties.wrestlerData = Database.Instance.wrestlers.Select(x => x.SaveData).ToList();
+        properties.titleData = Database.Instance.titles.Select(x => x.SaveData).ToList();
         SaveConfig config = new SaveConfig();
         config.difficultyMode = DifficultyMode.Normal;
         config.matchTime = 30;
@@ -75,13 +75,13 @@ public class SaveManager : Singleton<SaveManager> {
         }
         if (saveData.properties.wrestlerData != null && saveData.properties.wrestlerData.Count > 0) {
             // ToList forces the lazy Select so the assignments actually run.
-            SingletonBase<Database>.Instance.wrestlers.Select(x => {
+            Database.Instance.wrestlers.Select(x => {
                 x.SaveData = saveData.properties.wrestlerData[x.ID];
                 return x;
             }).ToList();
         }
         if (saveData.properties.titleData != null && saveData.properties.titleData.Count > 0) {
-            SingletonBase<Database>.instance.titles.Select(x => {
+            Database.Instance.titles.Select(x => {
                 x.SaveData = saveData.properties.titleData[x.ID];
                 return x;
             }).ToList();

@@ -32,7 +32,7 @@ public class SelectionManager : Singleton<SelectionManager> {
     protected override void UponDestroy() { }
 
     public GameMode GetGameMode() {
-        return SingletonBase<Database>.Instance.GetGameMode(GameMode);
+        return Database.Instance.GetGameMode(GameMode);
     }
 
     public bool IsAutoPick() {
@@ -54,7 +54,7 @@ public class SelectionManager : Singleton<SelectionManager> {
             case CustomMode.Default:
                 return gameMode.ModeMatches.rounds;
             case CustomMode.Custom:
-                return SingletonBase<SaveManager>.Instance.SaveData.config.rounds;
+                return SaveManager.Instance.SaveData.config.rounds;
             default:
                 return 0;
         }
@@ -66,11 +66,11 @@ public class SelectionManager : Singleton<SelectionManager> {
     }
 
     public float GetMatchTime() {
-        return SingletonBase<SaveManager>.Instance.SaveData.config.matchTime;
+        return SaveManager.Instance.SaveData.config.matchTime;
     }
 
     public Stage GetStage() {
-        return SingletonBase<Database>.Instance.GetStage(Stage);
+        return Database.Instance.GetStage(Stage);
     }
 
     public string GetStageSceneName() {
@@ -78,11 +78,11 @@ public class SelectionManager : Singleton<SelectionManager> {
     }
 
     public Wrestler GetPlayer() {
-        return SingletonBase<Database>.Instance.GetWrestler(PlayerWrestler);
+        return Database.Instance.GetWrestler(PlayerWrestler);
     }
 
     public Wrestler GetOpponent() {
-        return SingletonBase<Database>.Instance.GetWrestler(OpponentWrestler);
+        return Database.Instance.GetWrestler(OpponentWrestler);
     }
 
     /// <summary>

@@ -15,7 +15,7 @@ public class SplashScreen : MonoBehaviour
     void Start()
     {
         Application.targetFrameRate = 60;
-        SingletonBase<SoundManager>.Instance.PlayBGM("Bgm3");
+        SoundManager.Instance.PlayBGM("Bgm3");
         // Invoke finds LoadStart by name, so renaming that method silently stops the scene switch.
         Invoke("LoadStart", 3.0f);
     }

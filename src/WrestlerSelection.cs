@@ -65,7 +65,7 @@ public class WrestlerSelection : MonoBehaviour
     /// </summary>
     private void InitListContent()
     {
-        List<Wrestler> wrestlers = SingletonBase<Database>.Instance.wrestlers;
+        List<Wrestler> wrestlers = Database.Instance.wrestlers;
 
         for (int i = 0; i < wrestlers.Count; i++)
         {
@@ -112,13 +112,13 @@ public class WrestlerSelection : MonoBehaviour
 
         int wrestler = selectedWrestler;
 
-        var isAutoPick = SingletonBase<SelectionManager>.Instance.IsAutoPick();
+        var isAutoPick = SelectionManager.Instance.IsAutoPick();
 
         if (isAutoPick)
         {
             if (this.firstWrestler == null)
             {
-                this.firstWrestler = SingletonBase<Database>.Instance.GetWrestler(wrestler);
+                this.firstWrestler = Database.Instance.GetWrestler(wrestler);
                 selectName.text = "Demarrer combat";
                 selectButtonName.text = "Commencer";
             }
@@ -131,7 +131,7 @@ public class WrestlerSelection : MonoBehaviour
 
         if (this.firstWrestler == null)
         {
-            this.firstWrestler = SingletonBase<Database>.Instance.GetWrestler(wrestler);
+            this.firstWrestler = Database.Instance.GetWrestler(wrestler);
             selectName.text = "Choix de l'adversaire";
             // Clears the flag so the second player has to tap a fighter before the button can
             // commit again.
@@ -139,7 +139,7 @@ public class WrestlerSelection : MonoBehaviour
         }
         else if (this.secondWrestler == null)
         {
-            this.secondWrestler = SingletonBase<Database>.Instance.GetWrestler(wrestler);
+            this.secondWrestler = Database.Instance.GetWrestler(wrestler);
             selectName.text = "Demarrer combat";
             selectButtonName.text = "Demarrer";
             selectButtonName.GetComponent<Text>().fontSize = 20;
@@ -156,7 +156,7 @@ public class WrestlerSelection : MonoBehaviour
     /// </summary>
     public void TryWrestler(int wrestlerId)
     {
-        var wrestler = SingletonBase<Database>.Instance.GetWrestler(wrestlerId);
+        var wrestler = Database.Instance.GetWrestler(wrestlerId);
 
         if (this.firstWrestler == null)
         {
@@ -251,7 +251,7 @@ public class WrestlerSelection : MonoBehaviour
     /// </summary>
     public void NextStage()
     {
-        if (SingletonBase<Database>.Instance.GetStage(selectedStage + 1) != null)
+        if (Database.Instance.GetStage(selectedStage + 1) != null)
         {
             selectedStage++;
             UpdateStage();
@@ -261,7 +261,7 @@ public class WrestlerSelection : MonoBehaviour
 
     public void PreviousStage()
     {
-        if (SingletonBase<Database>.Instance.GetStage(selectedStage - 1) != null)
+        if (Database.Instance.GetStage(selectedStage - 1) != null)
         {
             selectedStage--;
             UpdateStage();
@@ -274,7 +274,7 @@ public class WrestlerSelection : MonoBehaviour
     /// </summary>
     private void UpdateStage()
     {
-        stage = SingletonBase<Database>.Instance.GetStage(selectedStage);
+        stage = Database.Instance.GetStage(selectedStage);
 
         stageName.text = stage.Name;
         stageSprite.sprite = stage.Sprite;
@@ -296,26 +296,26 @@ public class WrestlerSelection : MonoBehaviour
 
     private void Finish()
     {
-        var isAutoPick = SingletonBase<SelectionManager>.Instance.IsAutoPick();
+        var isAutoPick = SelectionManager.Instance.IsAutoPick();
 
         // Free pick needs two fighters. Auto-pick needs one fighter and a stage, and the opponent
         // is set by the selection manager. Otherwise nothing happens.
         if (firstWrestler != null && secondWrestler != null && !isAutoPick ||
             firstWrestler != null && isAutoPick && stage != null)
         {
-            SingletonBase<SelectionManager>.Instance.PlayerWrestler = firstWrestler.ID;
+            SelectionManager.Instance.PlayerWrestler = firstWrestler.ID;
 
             if(!isAutoPick)
             {
-                SingletonBase<SelectionManager>.Instance.OpponentWrestler = secondWrestler.ID;
+                SelectionManager.Instance.OpponentWrestler = secondWrestler.ID;
             }
             else
             {
-                SingletonBase<SelectionManager>.Instance.PresetOpponent();
+                SelectionManager.Instance.PresetOpponent();
             }
 
             // In free-pick mode a null stage throws here.
-            SingletonBase<SelectionManager>.Instance.Stage = stage.ID;
+            SelectionManager.Instance.Stage = stage.ID;
             SceneManager.LoadScene("VersusScreen");
         }
     }
