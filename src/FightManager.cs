@@ -376,8 +376,7 @@ public class FightManager : Singleton<FightManager> {
             } else {
                 if (finalWinner == PlayerNumber.First) {
                     SaveManager.Instance.SaveData.progress.wins++;
-                    int prize = 0;
-                    prize = SelectionManager.Instance.GetGameMode().ModeRewards.matchReward;
+                    int prize = SelectionManager.Instance.GetGameMode().ModeRewards.matchReward;
                     // Completion and streak bonuses are paid only on the last match.
                     if (matches == maxMatches) {
                         prize += SelectionManager.Instance.GetGameMode().ModeRewards.completionReward;

@@ -25,7 +25,7 @@ public static class Serializer
 			}
 		}
 		
-		return (T)(object)null;
+		return null;
 	}
 	
 	public static void Save<T>(string fileName, T data) where T : class

@@ -88,7 +88,7 @@ public class SettingsSelection : MonoBehaviour
 		
 		public void SetRounds(int rounds)
 		{
-			SaveManager.Instance.SaveData.config.rounds = (int) rounds;
+			SaveManager.Instance.SaveData.config.rounds = rounds;
 		}
 		
 		public void AddQuality()
