@@ -208,7 +208,7 @@ public class FightUIManager : MonoBehaviour {
         WrestlerState fightState = FightManager.Instance.GetPriorityFightState();
         switch (fightState) {
             case WrestlerState.Lewato:
-                PlayerNumber winner = 0;
+                PlayerNumber loser = PlayerNumber.None;
                 float firstPlayerHealth = 0;
                 float secondPlayerHealth = 0;
                 if (firstPlayerInfoScript as PlayerInfo != null) {
@@ -225,17 +225,17 @@ public class FightUIManager : MonoBehaviour {
                     AIBrain info = secondPlayerInfoScript as AIBrain;
                     secondPlayerHealth = info.currentStats.health;
                 }
-                // The fighter with more health is recorded as the winner value Second, and less
-                // health gives First; equal health leaves winner as 0.
+                // The fighter with less health loses: Second when the first has more, First when
+                // it has less; equal health leaves loser as None.
                 if (firstPlayerHealth > secondPlayerHealth) {
-                    winner = PlayerNumber.Second;
+                    loser = PlayerNumber.Second;
                 } else if (firstPlayerHealth < secondPlayerHealth) {
-                    winner = PlayerNumber.First;
+                    loser = PlayerNumber.First;
                 }
                 // Set before EndRound so FinishAnnounce shows "Timeout" first; FinishAnnounce
                 // clears it.
                 timeout = true;
-                FightManager.Instance.EndRound(winner,WinType.Timeout);
+                FightManager.Instance.EndRound(loser,WinType.Timeout);
                 break;
             case WrestlerState.Roffo:
                 RoffoMode mode = FightManager.Instance.roffoMode;
@@ -244,15 +244,15 @@ public class FightUIManager : MonoBehaviour {
                         FightManager.Instance.EndRoffoPrepare();
                         break;
                     case RoffoMode.Smash:
-                        PlayerNumber smashWinner = 0;
-                        // Above 0.5 maps to Second, below to First; exactly 0.5 leaves the zero
-                        // value.
+                        PlayerNumber smashLoser = PlayerNumber.None;
+                        // Above 0.5 the second player loses, below it the first; exactly 0.5
+                        // leaves None.
                         if (resistanceBar.fillAmount > 0.5f) {
-                            smashWinner = PlayerNumber.Second;
+                            smashLoser = PlayerNumber.Second;
                         } else if (resistanceBar.fillAmount < 0.5f) {
-                            smashWinner = PlayerNumber.First;
+                            smashLoser = PlayerNumber.First;
                         }
-                        FightManager.Instance.EndRoffoSmash(smashWinner);
+                        FightManager.Instance.EndRoffoSmash(smashLoser);
                         break;
                     default:
                         break;
