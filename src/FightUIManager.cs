@@ -128,14 +128,14 @@ public class FightUIManager : MonoBehaviour {
         EventTrigger.Entry entry = new EventTrigger.Entry();
         entry.eventID = triggerType;
         // The lambda captures move, so each entry keeps its own true or false value.
-        entry.callback.AddListener((BaseEventData) => { moveDelegate(move); });
+        entry.callback.AddListener((eventData) => { moveDelegate(move); });
         trigger.triggers.Add(entry);
     }
 
     void AddActionButtonListener(EventTrigger trigger, EventTriggerType triggerType, ActionButtonDelegate actionDelegate) {
         EventTrigger.Entry entry = new EventTrigger.Entry();
         entry.eventID = triggerType;
-        entry.callback.AddListener((BaseEventData) => { actionDelegate(); });
+        entry.callback.AddListener((eventData) => { actionDelegate(); });
         trigger.triggers.Add(entry);
     }
 
@@ -301,7 +301,7 @@ public class FightUIManager : MonoBehaviour {
     public void Pause(bool pause) {
         // Pausing is refused during an announcement or once a winner is set, so the menu cannot
         // hide those screens.
-        if ((announcing || FightManager.Instance.winner != PlayerNumber.None)) {
+        if (announcing || FightManager.Instance.winner != PlayerNumber.None) {
             return;
         }
         FightManager.Instance.Pause(pause);
@@ -503,9 +503,9 @@ public class FightUIManager : MonoBehaviour {
     /// </summary>
     IEnumerator HealthbarTrail(float fillAmount, Image bar) {
         yield return new WaitForSeconds(1);
-        float time = bar.fillAmount - fillAmount;
+        float drop = bar.fillAmount - fillAmount;
         do {
-            bar.fillAmount -= (time / 25);
+            bar.fillAmount -= (drop / 25);
             yield return new WaitForSeconds(0.003f);
         } while (bar.fillAmount > fillAmount);
     }
