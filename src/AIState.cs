@@ -120,15 +120,15 @@ public class AIState : MonoBehaviour
 
 			if (!animator.GetBool("Dance1") && !animator.GetBool("Dance2"))
 			{
-				int random = FightManager.Instance.danceType;
+				int danceType = FightManager.Instance.danceType;
 				animator.SetBool("Dance1", false);
 				animator.SetBool("Dance2", false);
 
-				if (random == 1)
+				if (danceType == 1)
 				{
 					animator.SetBool("Dance1", true);
 				}
-				else if (random == 2)
+				else if (danceType == 2)
 				{
 					animator.SetBool("Dance2", true);
 				}
